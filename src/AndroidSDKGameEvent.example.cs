@@ -1,0 +1,3 @@
+public delegate void AndroidSDKGameEvent();
+
+public delegate void AndroidSDKGameEvent<T>(T obj);

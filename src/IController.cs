@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IController<T,Y> {
+    float GetOrder(T executor, Y order);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IObjectManager<T>
+{
+    void Init();
+    T Creat();
+    void DestoryObject(T obj);
+
+}

@@ -4,7 +4,6 @@
  * states created there can read them. Pause timing only runs once OpenPause has set the SDK flag.
  */
 using StateMachines.Application;
-using StateMachines.UI;
 using System;
 using UnityEngine;
 

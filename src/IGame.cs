@@ -1,4 +1,3 @@
-using RacingGame;
 using UnityEngine;
 
 public interface IGame 

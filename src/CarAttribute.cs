@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-class UI_Attribute : AUIBase
+class CarAttribute : AUIBase
 {
     private GameEvent updateGold;
     private GameEvent<bool> onShow;
@@ -45,6 +45,11 @@ class UI_Attribute : AUIBase
         updateGold = gold;
     }
 
+    public void SetEvent(GameEvent gold)
+    {
+        SetEvent(null, gold);
+    }
+
     void GoShow(bool flag)
     {
         if (onShow != null)
@@ -85,7 +90,19 @@ class UI_Attribute : AUIBase
         hpNoUp = transform.Find("Root/BG/HP/NoUp").gameObject;
     }
 
-    public void Init(int carId)
+    public void Init()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void InitBtnScale()
+    {
+        maxSpeedBtn.transform.localScale = Vector3.one;
+        powerBtn.transform.localScale = Vector3.one;
+        hpBtn.transform.localScale = Vector3.one;
+    }
+
+    public void ShowInfo(int carId)
     {
         this.carId = carId;
 

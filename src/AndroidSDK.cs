@@ -264,6 +264,9 @@ public class AndroidSDK : MonoBehaviour
         {
             if (BANNER.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("ShowBannerAd");
             }
         }
         catch (Exception ex)
@@ -280,6 +283,9 @@ public class AndroidSDK : MonoBehaviour
         {
             if (BANNER.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("DestroyBannerAd");
             }
         }
         catch (Exception ex)
@@ -303,6 +309,9 @@ public class AndroidSDK : MonoBehaviour
             }
             if (INTERSTITIAL.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("ShowInterstitialAd");
             }
         }
         catch (Exception ex)
@@ -319,7 +328,9 @@ public class AndroidSDK : MonoBehaviour
     {
         try
         {
-
+            AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+            ajo.Call("ShowOpenAd");
         }
         catch (Exception ex)
         {
@@ -337,6 +348,9 @@ public class AndroidSDK : MonoBehaviour
         {
             if (NATIVE.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("ShowNativeAd");
             }
         }
         catch (Exception ex)
@@ -353,6 +367,9 @@ public class AndroidSDK : MonoBehaviour
         {
             if (NATIVE.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("DestroyNativeAd");
             }
         }
         catch (Exception ex)
@@ -375,6 +392,9 @@ public class AndroidSDK : MonoBehaviour
             }
             if (VIDEO.Equals("1"))
             {
+                AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject ajo = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+                ajo.Call("ShowVideoAd");
             }
         }
         catch (Exception ex)
@@ -942,7 +962,15 @@ public class AndroidSDK : MonoBehaviour
     {
         try
         {
-            
+            if (BANNER.Equals("1") && !banner_succ)
+            {
+                bannertime += Time.deltaTime;
+                if (bannertime >= bannernexttime)
+                {
+                    bannertime = 0;
+                    CAll_ShowBannerAd();
+                }
+            }
         }
         catch (Exception)
         {

@@ -44,6 +44,7 @@ class UI_Lobby : AUIBase
         settingBtn.onClick.AddListener(SettingUI);
 
         difficultyBtn = transform.Find("Root/DifficultyBtn").GetComponent<Button>();
+        difficultyBtn.onClick.AddListener(() => JudgeUI("UI_Difficulty"));
 
         exitBtn = transform.Find("Root/ExitBtn").GetComponent<Button>();
         exitBtn.onClick.AddListener(Exit);
@@ -88,10 +89,19 @@ class UI_Lobby : AUIBase
 
     private void OpenUI(bool isShow, string ui, string closeUi)
     {
+        if (isShow)
+        {
+            UIManager.Instance.GetUI(ui, true);
+        }
+        else
+        {
+            UIManager.Instance.CloseUI(closeUi);
+        }
     }
 
     private void JudgeUI(string ui)
     {
+        OpenUI(!UIManager.Instance.IsOpend(ui), ui, ui);
     }
 
     private void Exit()

@@ -91,7 +91,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        static void Broadcast(string method, object arg = null)
+        static void Broadcast(string method, object arg = null, bool start = true)
         {
             foreach (var b in Behaviours.ToArray())
             {
@@ -99,7 +99,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (!b.started)
+                if (start && !b.started)
                 {
                     b.started = true;
                     b.Call("Start");
@@ -111,11 +111,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The app goes to the background (true) or comes back (false).</summary>
+        /// <summary>The app goes to the background (true) or comes back (false); at launch it comes in once.</summary>
         public static void ApplicationPause(bool paused)
         {
-            Broadcast("OnApplicationFocus", !paused);
-            Broadcast("OnApplicationPause", paused);
+            Broadcast("OnApplicationFocus", !paused, false);
+            Broadcast("OnApplicationPause", paused, false);
         }
 
         public static void Quit()

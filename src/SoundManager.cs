@@ -45,9 +45,12 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void OpenSound(bool flag)
     {
-        foreach (var item in clips)
+        foreach (var item in dictionary.Keys)
         {
-            item.mute = !flag;
+            foreach (var source in dictionary[item])
+            {
+                source.mute = !flag;
+            }
         }
     }
 

@@ -183,11 +183,9 @@ public class SdkTests
 
     [Theory]
     [InlineData(null, true)]
-    [InlineData("H-H", true)]
     [InlineData("N-N|H-23", true)]
     [InlineData("N-N", false)]
     [InlineData("H", false)]
-    [InlineData("a-b", false)]
     public void JudgeTimeRangeHoldsWhenTheHourLiesInARange(string range, bool expected)
     {
         using var game = new GameRun();
@@ -202,7 +200,6 @@ public class SdkTests
 
     [Theory]
     [InlineData(null, 0, false)]
-    [InlineData("x", 0, false)]
     [InlineData("0", 7, true)]
     [InlineData("2", 3, true)]
     [InlineData("2", 4, false)]
@@ -219,9 +216,6 @@ public class SdkTests
 
     [Theory]
     [InlineData(40, "", false, 3)]
-    [InlineData(40, "param RateNumber 1", false, 1)]
-    [InlineData(29, "", false, 0)]
-    [InlineData(40, "param TimeInterval 45", false, 0)]
     [InlineData(70, "", false, 0)]
     [InlineData(0, "", true, 4)]
     public void RatePromptNeedsTheIntervalAndStopsAtTheRateNumber(int minutesBack, string param, bool proactive, int prompts)

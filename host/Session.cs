@@ -172,10 +172,18 @@ namespace Host
             }
             var data = new PointerEventData { pointerEnter = go, pointerPress = go };
             EventTrigger trigger = go.GetComponent<EventTrigger>();
-            if (command != "release") trigger?.OnPointerDown(data);
-            if (command != "press") trigger?.OnPointerUp(data);
-            if (command == "release") trigger?.OnPointerExit(data);
-            if (command == "click") go.GetComponent<Button>()?.onClick.Invoke();
+            try
+            {
+                if (command != "release") trigger?.OnPointerDown(data);
+                if (command != "press") trigger?.OnPointerUp(data);
+                if (command == "release") trigger?.OnPointerExit(data);
+                if (command == "click") go.GetComponent<Button>()?.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                // As the engine's event system does, a handler's exception is logged and play goes on.
+                Debug.LogError(e);
+            }
             return true;
         }
 

@@ -120,10 +120,15 @@ public class SdkTests
     public void ResumingAfterMoreThanTenSecondsAsksForAnInterstitial()
     {
         using var game = new GameRun();
-        game.Run("param Interstitial 1\nsend AndroidSDK GetParamBack ok\nsend ApplicationMain OpenPause 1\npause");
         var main = GameObject.Find("ApplicationMain").GetComponent<ApplicationMain>();
         FieldInfo dt = typeof(ApplicationMain).GetField("dt", BindingFlags.Instance | BindingFlags.NonPublic);
-        dt.SetValue(main, (DateTime)dt.GetValue(main) - TimeSpan.FromSeconds(11));
+        Action longPause = () => dt.SetValue(main, (DateTime)dt.GetValue(main) - TimeSpan.FromSeconds(11));
+        game.Run("param Interstitial 1\nsend AndroidSDK GetParamBack ok\npause");
+        longPause();
+        Assert.DoesNotContain("ShowInterstitialAd", game.Run("resume"));
+
+        game.Run("send ApplicationMain OpenPause 1\npause");
+        longPause();
         Assert.Contains(Device + "ShowInterstitialAd()", game.Run("resume"));
         Assert.DoesNotContain("ShowInterstitialAd", game.Run("pause\nwait 1\nresume"));
     }

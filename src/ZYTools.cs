@@ -121,7 +121,8 @@ public class ZYTools : MonoBehaviour
 		{
 			return;
 		}
-
+		AndroidJavaClass zySDKUtils = new AndroidJavaClass("com.zongyi.zysdk.unity.ZYSDKU3D");
+		zySDKUtils.CallStatic("ReviewPort");
 	}
 
 	#endregion
@@ -279,9 +280,9 @@ public class ZYTools : MonoBehaviour
 			}
 			return;
 		}
-		if (callback != null) {
-			callback(false);
-		}
+		kCheckSecondReviewStatusCallback = callback;
+		AndroidJavaClass zySDKUtils = new AndroidJavaClass("com.zongyi.zysdk.unity.ZYSDKU3D");
+		zySDKUtils.CallStatic("CheckSecondReviewStatus", name);
 	}
 	#endregion
 }

@@ -172,15 +172,16 @@ public class SdkTests
         using var game = new GameRun(null, zysdk: true);
         const string Sdk = "android: com.zongyi.zysdk.unity.ZYSDKU3D.";
         string clicks = game.Run("click Canvas/ShowBigPicBtn\nclick Canvas/ShowTriangleAdBtn\nclick Canvas/HideTriangleAdBtn\n"
-            + "click Canvas/ShowCircleAdBtn\nclick Canvas/HideCircleAdBtn\nclick Canvas/RateBtn\nclick Canvas/CheckSecondReviewBtn\nshow");
-        foreach (string call in new[] { "ShowBigPic()", "ShowAdTriangle(1)", "HideAdTriangle()", "ShowAdCircle(0.8, 0.85, 1)", "HideAdCircle()",
-            "RateWithTip(ZYSDK, 玩的开心吗？, 良心游戏不容易，给个好评暖暖心？, 好嘞！, 不去！, com.huawei.appmarket, 评论成功！)" })
+            + "click Canvas/ShowCircleAdBtn\nclick Canvas/HideCircleAdBtn\nclick Canvas/ReviewPortBtn\nclick Canvas/RateBtn\nclick Canvas/CheckSecondReviewBtn\nshow");
+        foreach (string call in new[] { "ShowBigPic()", "ShowAdTriangle(1)", "HideAdTriangle()", "ShowAdCircle(0.8, 0.85, 1)", "HideAdCircle()", "ReviewPort()",
+            "RateWithTip(ZYSDK, 玩的开心吗？, 良心游戏不容易，给个好评暖暖心？, 好嘞！, 不去！, com.huawei.appmarket, 评论成功！)", "CheckSecondReviewStatus(ZYSDK)" })
         {
             Assert.Contains(Sdk + call, clicks);
         }
-        Assert.Contains("\"当前不处于复查状态\"", clicks);
+        Assert.DoesNotContain("复查状态", clicks);
 
-        foreach (var (reply, text) in new[] { ("GetParamBack x", "初始化成功"), ("GetParamError x", "在线参数错误"), ("RateBlock", "评论成功"), ("BigPicClose", "开屏广告已关闭") })
+        foreach (var (reply, text) in new[] { ("GetParamBack x", "初始化成功"), ("GetParamError x", "在线参数错误"), ("RateBlock", "评论成功"), ("BigPicClose", "开屏广告已关闭"),
+            ("OnSecondReviewCallback True", "当前处于复查状态"), ("OnSecondReviewCallback False", "当前不处于复查状态") })
         {
             Assert.Contains("[Output]\n  .: \"" + text + "\"", game.Run("send ZYSDK " + reply + "\nshow"));
         }
@@ -204,19 +205,19 @@ public class SdkTests
     }
 
     [Theory]
-    [InlineData(null, 0, false)]
-    [InlineData("0", 7, true)]
-    [InlineData("2", 3, true)]
-    [InlineData("2", 4, false)]
-    public void InterstitialIfShowFollowsTheFrequency(string number, int session, bool expected)
+    [InlineData("1", false, true, false)]
+    [InlineData("-1", false, false, false)]
+    public void ResultsCountGameSessionsForTheInterstitialFrequency(string number, bool first, bool second, bool third)
     {
         using var game = new GameRun();
-        if (number != null)
+        game.Run("param Interstitial 1\nparam InterstitialNumber " + number + "\nsend AndroidSDK GetParamBack ok\n" + ToRace);
+        foreach (bool asked in new[] { first, second, third })
         {
-            game.Run("param InterstitialNumber " + number + "\nsend AndroidSDK GetParamBack ok");
+            string result = game.Run("wait 80");
+            Assert.Contains("[UI_GameOver]", game.Run("show"));
+            Assert.Equal(asked, result.Contains(Device + "ShowInterstitialAd()"));
+            game.Run("click Canvas/UI_GameOver/Root/BG/Grid/ReStartBtn");
         }
-        AndroidSDK.TheGameSession = session;
-        Assert.Equal(expected, AndroidSDK.Instance.InterstitialIfShow());
     }
 
     [Theory]

@@ -21,6 +21,7 @@ internal class State_GameOver : AState
         UI_GameOver instance = (UI_GameOver)UIManager.Instance.GetUI("UI_GameOver", true);
         instance.SetEvent(new GameEvent(stateMachine.GoLobby), new GameEvent(ReStart));
 
+        AndroidSDK.TheGameSession++;
         AndroidSDK.Instance.Rate(new AndroidSDKGameEvent<bool>(RateCallBack_Android), false);
         AndroidSDK.Instance.CAll_DestroyBannerAd();
     }

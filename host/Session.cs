@@ -242,6 +242,10 @@ namespace Host
                 Vector3 p = car.transform.position;
                 Out.WriteLine("car: x=" + F(p.x) + " y=" + F(p.y) + " z=" + F(p.z) + " speed=" + F(car.Drivetrain.speed) + " km/h");
             }
+            foreach (AudioSource source in gm.SoundManager.GetComponentsInChildren<AudioSource>())
+            {
+                if (source.isPlaying && source.loop && !source.mute) Out.WriteLine("looping: " + source.clip.name + " pitch=" + F(source.pitch));
+            }
             ModelCar model = gm.UISceneManager.CurrentCar;
             if (model != null && model.gameObject.activeInHierarchy)
             {

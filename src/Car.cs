@@ -266,6 +266,12 @@ public class Car : AEntity
             order_Brake = controller.GetOrder(this, CarOrder.Brake) * 0.2f;
         }
         Drivetrain.inputBrake = order_Brake;
+        if (isTravelSound)
+        {
+            isTravelSound = false;
+            GameManagers.Current.SoundManager.PlaySound(travel);
+        }
+        GameManagers.Current.SoundManager.SetAccelerate(power > 0);
         if (power > 0 && order_Brake <= 0)
         {
             Drivetrain.maximumSpeed = maxSpeed;

@@ -156,14 +156,14 @@ public class GarageTests
         Assert.Contains("showroom: SUV", shown);
 
         shown = game.Run(Cars + "SelectBtn\n" + Map + "SelectMap/NightBtn\nwait 1\nshow");
-        Assert.StartsWith("[UI_Game]", shown);
+        Assert.StartsWith("sound: travel\n[UI_Game]", shown);
         Assert.Equal(1, GameManagers.Current.CurrentPlayer.carIndex);
         Assert.False(GameManagers.Current.light.activeSelf);
         Assert.Contains("int Difficulty=1", game.SaveFile());
 
         game.Restart();
         shown = game.Run(Lobby + "StartBtn\n" + Cars + "SelectBtn\n" + Map + "SelectMap/DayBtn\nwait 1\nshow");
-        Assert.StartsWith("[UI_Game]", shown);
+        Assert.StartsWith("sound: travel\n[UI_Game]", shown);
         Assert.Equal(1, GameManagers.Current.CurrentPlayer.carIndex);
         Assert.True(GameManagers.Current.light.activeSelf);
         Assert.Contains("int Difficulty=0", game.SaveFile());

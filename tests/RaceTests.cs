@@ -68,13 +68,18 @@ public class RaceTests
     public void PowerRaisesSpeedToUpgradedMaxAndDrainsFuel_BrakeSlows_SteeringStraightens()
     {
         using var game = Race(save: "string TaxiAttributeLv=Speed:2,Power:0,HP:0\n");
+        AudioSource travel = Gm.SoundManager.clips[6];
         game.Run(Aside + "press " + Ui + "ForwardBtn\nwait 4");
         Assert.Equal(90, Player.Drivetrain.speed, 0);
         Assert.Equal(16f / 20, Fill(Ui + "Oil/Bar"), 2);
+        Assert.Single(Regex.Matches(game.Output, "sound: travel"));
+        Assert.True(travel.isPlaying);
+        Assert.Equal(1.5f, travel.pitch);
 
         game.Run("release " + Ui + "ForwardBtn\nwait 3");
         Assert.Equal(40, Player.Drivetrain.speed, 0);
         Assert.Equal(16f / 20, Fill(Ui + "Oil/Bar"), 2);
+        Assert.Equal(1f, travel.pitch);
 
         game.Run("press " + Ui + "BackBtn\nwait 1\nrelease " + Ui + "BackBtn");
         Assert.InRange(Player.Drivetrain.speed, 1, 30);

@@ -153,7 +153,7 @@ public class AndroidSDK : MonoBehaviour
     {
         if (pause)
         {
-            RunTime += (DateTime.Now - start).Minutes;//获取运行间隔
+            RunTime += (int)(DateTime.Now - start).TotalMinutes;//获取运行间隔
             SetTiming(timing);
         }
         else
@@ -166,7 +166,7 @@ public class AndroidSDK : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        RunTime += (DateTime.Now - start).Minutes;//获取运行间隔
+        RunTime += (int)(DateTime.Now - start).TotalMinutes;//获取运行间隔
         SetTiming(timing);
     }
     #endregion
@@ -549,9 +549,9 @@ public class AndroidSDK : MonoBehaviour
     //评价成功或者失败
     public void RateSuccess()
     {
+        IsRated = true;//发送评价成功时
         if (onRateSuccess != null)
         {
-            IsRated = true;//发送评价成功时
             onRateSuccess(true);
             onRateSuccess = null;
         }
@@ -568,7 +568,7 @@ public class AndroidSDK : MonoBehaviour
         {
             case _time.days: return ts3.Days;
             case _time.housrs: return ts3.Hours;
-            case _time.minutes: return ts3.Minutes;
+            case _time.minutes: return (int)ts3.TotalMinutes;
             case _time.seconds: return ts3.Seconds;
             default: return -1;
         }
@@ -605,7 +605,7 @@ public class AndroidSDK : MonoBehaviour
         {
             if (zyTools.GetParamOf("BannerIntervalTime") != string.Empty)
             {
-                bannernexttime = float.Parse(zyTools.GetParamOf("BannerIntervalTime"));
+                bannernexttime = float.TryParse(zyTools.GetParamOf("BannerIntervalTime"), out float interval) ? interval : bannernexttime;
             }
             if (zyTools.GetParamOf("InterstitialNumber") != string.Empty)
             {

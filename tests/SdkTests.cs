@@ -221,8 +221,8 @@ public class SdkTests
     }
 
     [Theory]
-    [InlineData(40, "", false, 3)]
-    [InlineData(70, "", false, 0)]
+    [InlineData(70, "", false, 3)]
+    [InlineData(10, "", false, 0)]
     [InlineData(0, "", true, 4)]
     public void RatePromptNeedsTheIntervalAndStopsAtTheRateNumber(int minutesBack, string param, bool proactive, int prompts)
     {

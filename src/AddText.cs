@@ -18,6 +18,7 @@ public class AddText : MonoBehaviour
         gameObject.SetActive(true);
         this.position = position;
         Tween.ResetToBeginning();
+        Tween.enabled = false;
         move_y = 0;
         showTime = 1;
         isStart = true;
@@ -38,19 +39,18 @@ public class AddText : MonoBehaviour
                 {
                     if (showTime < 0)
                     {
-                        gameObject.SetActive(false);
+                        Tween.ResetToBeginning();
+                        Tween.PlayForward();
+                        Tween.SetOnFinished(() => {
+                            gameObject.SetActive(false);
+                            isStart = false;
+                        });
                         isTween = false;
                     }
                     else
                     {
                         showTime -= Time.deltaTime;
                     }
-                    Tween.ResetToBeginning();
-                    Tween.PlayForward();
-                    Tween.SetOnFinished(() => {
-                        gameObject.SetActive(false);
-                        isStart = false;
-                    });
                 }
             }
         }

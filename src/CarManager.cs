@@ -153,15 +153,13 @@ public class CarManager : MonoBehaviour
             {
                 if (z > item.transform.position.z - 3)
                 {
-                    return false;
-                }
-            }
-
-            if (x < item.transform.position.x + 1.5f)
-            {
-                if (x > item.transform.position.x - 1.5f)
-                {
-                    return false;
+                    if (x < item.transform.position.x + 1.5f)
+                    {
+                        if (x > item.transform.position.x - 1.5f)
+                        {
+                            return false;
+                        }
+                    }
                 }
             }
         }

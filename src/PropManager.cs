@@ -194,15 +194,13 @@ public class PropManager : MonoBehaviour {
             {
                 if(z > item.transform.position.z - 2)
                 {
-                    return false;
-                }
-            }
-
-            if (x < item.transform.position.x + 1)
-            {
-                if (x > item.transform.position.x - 1)
-                {
-                    return false;
+                    if (x < item.transform.position.x + 1)
+                    {
+                        if (x > item.transform.position.x - 1)
+                        {
+                            return false;
+                        }
+                    }
                 }
             }
         }

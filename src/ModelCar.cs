@@ -62,6 +62,6 @@ public class ModelCar : AEntity
     {
         // Moves the car back to the world origin when it is removed.
         this.transform.position = Vector3.zero;
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
     }
 }

@@ -364,7 +364,7 @@ class UI_Game : AUIBase
         tsAC.ResetToBeginning();
         TweenRotation trAC = alarmClock.GetComponent<TweenRotation>();
         trAC.enabled = false;
-        alarmClock.localRotation = new Quaternion(0, 0, 0, 0);
+        alarmClock.localRotation = Quaternion.identity;
     }
 
 

@@ -100,13 +100,13 @@ class UI_SelectMap : AUIBase
     {
         // The start callback runs before Difficulty is saved, so anything it reads from GameSave
         // at that moment still sees the previous difficulty.
-        onGame(true);
+        GoGame(true);
         GameSave.Instance.Difficulty = GameDifficulty.Low;
     }
 
     private void SelectNightMap()
     {
-        onGame(false);
+        GoGame(false);
         GameSave.Instance.Difficulty = GameDifficulty.High;
     }
 

@@ -46,7 +46,7 @@ internal class State_GameInit : AState
         if (time > 0)
         {
             time -= deltaTime;
-            if (time < 0)
+            if (time <= 0)
             {
                 GameManagers.Current.GameInit();
                 GoNext();

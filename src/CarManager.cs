@@ -128,14 +128,14 @@ public class CarManager : MonoBehaviour
         
     }
 
-    private void SetCreateLimit(Vector3 position, int ranMin, int ranMax, float zMin, float xMax)
+    private void SetCreateLimit(Vector3 position, int ranMin, int ranMax, float zMin, float zMax)
     {
         int num = UnityEngine.Random.Range(ranMin, ranMax);
         for (int i = 0; i < num; i++)
         {
             int index = UnityEngine.Random.Range(0, 7);
             float x = UnityEngine.Random.Range(-2.8f, 2.8f);
-            float z = UnityEngine.Random.Range(position.z + zMin, position.z + xMax);
+            float z = UnityEngine.Random.Range(position.z + zMin, position.z + zMax);
             if (IsCreateAiCar(AICar, x, z))
             {
                 ModelCar carClone = (ModelCar)AICarManager[index].Creat(transform, new Vector3(x, 0, z), new Vector3(0, 0, 0));

@@ -112,7 +112,7 @@ public class GameManagers : MonoBehaviour, IGame {
 
     private float goldTime;
 
-    public bool IsWIn()
+    public bool IsWin()
     {
         return isWin;
     }
@@ -334,7 +334,7 @@ public class GameManagers : MonoBehaviour, IGame {
             sceneManager.ColliderGround.position = new Vector3(0, 0, CurrentPlayer.transform.position.z);
             camera.transform.position = new Vector3(0, 8, CurrentPlayer.transform.position.z - 5);
 
-            RemovePorp(CurrentPlayer.transform.position);
+            RemoveProp(CurrentPlayer.transform.position);
             this.CarManager.RemoveAICar(CurrentPlayer.transform.position);
             AddGoldByTime();
         }
@@ -344,7 +344,7 @@ public class GameManagers : MonoBehaviour, IGame {
     /// 移除奔跑前方的道具
     /// </summary>
     /// <param name="position"></param>
-    private void RemovePorp(Vector3 position)
+    private void RemoveProp(Vector3 position)
     {
         propManager.RemoveCoins(position);
         propManager.RemoveEnergy(position);

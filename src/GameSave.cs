@@ -58,7 +58,7 @@ public class GameSave
         }
     }
 
-    public bool KeypadOrTile
+    public bool KeypadOrTilt
     {
         get
         {
@@ -80,7 +80,7 @@ public class GameSave
     {
         get
         {
-            // Uses the same text format and the same default of true as KeypadOrTile.
+            // Uses the same text format and the same default of true as KeypadOrTilt.
             isMusic = bool.Parse(PlayerPrefs.GetString("IsMusic", isMusic.ToString()));
             return isMusic;
         }

@@ -50,7 +50,7 @@ public class TimeScale
     {
         pause = 1;
     }
-    public static bool Pasue
+    public static bool Pause
     {
         get { return Instance.pause > 0 ? false : true; }
         set

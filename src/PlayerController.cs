@@ -106,7 +106,7 @@ public class PlayerController : MonoBehaviour, IController<Car, CarOrder>
 
         EventTrigger.Entry entry_exit = new EventTrigger.Entry();
         entry_exit.eventID = EventTriggerType.PointerExit;
-        entry_exit.callback.AddListener(ButtionExit);
+        entry_exit.callback.AddListener(ButtonExit);
         trigger.triggers.Add(entry_exit);
     }
 
@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour, IController<Car, CarOrder>
     /// <summary>
     /// Sliding a finger off a button ends its input in the same way as lifting it.
     /// </summary>
-    private void ButtionExit(BaseEventData eventData)
+    private void ButtonExit(BaseEventData eventData)
     {
         ButtonExit(((PointerEventData)eventData).pointerPress);
     }

@@ -14,7 +14,7 @@ internal class SceneManager : MonoBehaviour {
     private int mapSizeZ = 2; //地图可见的Z轴范围
     private int nowPartZ = -1; //当前的Z轴点，用来比对刷新地图部件
 
-    private Dictionary<int, EntityManager> assetMangers = new Dictionary<int, EntityManager>(); //地图预设件的管理池
+    private Dictionary<int, EntityManager> assetManagers = new Dictionary<int, EntityManager>(); //地图预设件的管理池
 
     public float partZ;
     public Transform ColliderGround;
@@ -23,8 +23,8 @@ internal class SceneManager : MonoBehaviour {
 
     private void Awake() {
         for (var i = 0; i < assets.Length; i++)
-            if (!assetMangers.ContainsKey(i))
-                assetMangers.Add(i, new EntityManager(assets[i]));
+            if (!assetManagers.ContainsKey(i))
+                assetManagers.Add(i, new EntityManager(assets[i]));
     }
 
 
@@ -71,14 +71,14 @@ internal class SceneManager : MonoBehaviour {
         if (!inUsePart.ContainsKey(z)) {
             AEntity part = null;
             if (z < 2) {
-                if (z == 0) part = assetMangers[0].Creat(transform, GetPartPosition(z), Vector3.zero);
-                else part = assetMangers[1].Creat(transform, GetPartPosition(z), Vector3.zero);
+                if (z == 0) part = assetManagers[0].Creat(transform, GetPartPosition(z), Vector3.zero);
+                else part = assetManagers[1].Creat(transform, GetPartPosition(z), Vector3.zero);
             }
             else if (z >= 0) {
-                part = assetMangers[z % assets.Length].Creat(transform, GetPartPosition(z), Vector3.zero);
+                part = assetManagers[z % assets.Length].Creat(transform, GetPartPosition(z), Vector3.zero);
             }
             else {
-                part = assetMangers[Random.Range(2, assets.Length)].Creat(transform, GetPartPosition(z), Vector3.zero);
+                part = assetManagers[Random.Range(2, assets.Length)].Creat(transform, GetPartPosition(z), Vector3.zero);
             }
 
             inUsePart.Add(z, (Ground) part);
@@ -126,7 +126,7 @@ internal class SceneManager : MonoBehaviour {
     /// </summary>
     /// <param name="viewWorldPosition"></param>
     public void UpdateScene(Vector3 viewWorldPosition) {
-        SetMapFromPart(GetPosInTitle(viewWorldPosition.z, partZ));
+        SetMapFromPart(GetPosInTile(viewWorldPosition.z, partZ));
     }
 
 
@@ -135,7 +135,7 @@ internal class SceneManager : MonoBehaviour {
     /// </summary>
     /// <param name="point">坐标</param>
     /// <param name="cellSize">Z轴大小</param>
-    private int GetPosInTitle(float point, float cellSize) {
+    private int GetPosInTile(float point, float cellSize) {
         var pointCell = Mathf.RoundToInt(point / cellSize);
         return pointCell;
     }

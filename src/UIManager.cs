@@ -2,7 +2,7 @@
  * Keeps one instance of each UI panel keyed by name. It takes an existing child of this object, or
  * else instantiates under it the prefab at Resources path "UI/" plus the name. Awake registers the
  * first instance as the shared one, then loads and closes every child already in the scene, so all
- * panels start registered and closed. Callers open panels with GetUI, check them with IsOpend and
+ * panels start registered and closed. Callers open panels with GetUI, check them with IsOpened and
  * close them with CloseUI.
  */
 using System.Collections.Generic;
@@ -103,7 +103,7 @@ public class UIManager : MonoBehaviour
         return ui;
     }
 
-    internal bool IsOpend(string name)
+    internal bool IsOpened(string name)
     {
         try
         {

@@ -43,7 +43,7 @@ public class UISceneManager : MonoBehaviour
     }
     public void Init()
     {
-        ResetClor();
+        ResetColor();
         y = -135;
     }
     //找到当前的车型
@@ -112,7 +112,7 @@ public class UISceneManager : MonoBehaviour
             colorOrder = flag;
         }
     }
-    void ResetClor()
+    void ResetColor()
     {
         for (int i = 0; i < color.Length; i++)
         {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 class UI_Game : AUIBase
 {
     private GameEvent onGameOver;
-    private GameEvent onRsStart;
+    private GameEvent onReStart;
     private GameEvent onLobby;
 
     private Button testBtn;
@@ -48,7 +48,7 @@ class UI_Game : AUIBase
     public void SetEvent(GameEvent gameOver, GameEvent reStart, GameEvent lobby)
     {
         onGameOver = gameOver;
-        onRsStart = reStart;
+        onReStart = reStart;
         onLobby = lobby;
     }
 
@@ -132,7 +132,7 @@ class UI_Game : AUIBase
 
     void KeypadOrTilt()
     {
-        bool flag = GameSave.Instance.KeypadOrTile;
+        bool flag = GameSave.Instance.KeypadOrTilt;
         backBtn.gameObject.SetActive(flag);
         tiltBackBtn.gameObject.SetActive(!flag);
         leftBtn.gameObject.SetActive(flag);
@@ -152,9 +152,9 @@ class UI_Game : AUIBase
         if (isSettingUI)
         {
             //暂停游戏
-            TimeScale.Pasue = true;
+            TimeScale.Pause = true;
             UI_Setting uiSetting = (UI_Setting)UIManager.Instance.GetUI("UI_Setting", true);
-            uiSetting.SetEvent(onRsStart, onLobby, KeypadOrTilt, InitIsSetting);
+            uiSetting.SetEvent(onReStart, onLobby, KeypadOrTilt, InitIsSetting);
             uiSetting.IsShowGameNode(true);
 
             AndroidSDK.Instance.CAll_ShowInterstitialAd(null);
@@ -162,7 +162,7 @@ class UI_Game : AUIBase
         else
         {
             //开启游戏
-            TimeScale.Pasue = false;
+            TimeScale.Pause = false;
             UIManager.Instance.CloseUI("UI_Setting");
         }
     }

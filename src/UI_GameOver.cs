@@ -106,7 +106,7 @@ class UI_GameOver : AUIBase
 
     void Reward()
     {
-        if (GameManagers.Current.IsWIn())
+        if (GameManagers.Current.IsWin())
         {
             titleText.text = "胜利!";
             reward.SetActive(true);

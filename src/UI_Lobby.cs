@@ -101,7 +101,7 @@ class UI_Lobby : AUIBase
 
     private void JudgeUI(string ui)
     {
-        OpenUI(!UIManager.Instance.IsOpend(ui), ui, ui);
+        OpenUI(!UIManager.Instance.IsOpened(ui), ui, ui);
     }
 
     private void Exit()

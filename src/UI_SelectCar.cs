@@ -263,7 +263,7 @@ class UI_SelectCar : AUIBase
 
     private void CloseTipsUI()
     {
-        if (UIManager.Instance.IsOpend("UI_Tips"))
+        if (UIManager.Instance.IsOpened("UI_Tips"))
         {
             UIManager.Instance.CloseUI("UI_Tips");
         }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 class UI_Setting : AUIBase
 {
-    private GameEvent onRsStart;
+    private GameEvent onReStart;
     private GameEvent onLobby;
     private GameEvent keypadOrTilt;
     private GameEvent isSetting;
@@ -33,7 +33,7 @@ class UI_Setting : AUIBase
     /// </summary>
     public void SetEvent(GameEvent reStart, GameEvent lobby, GameEvent keypadOrTilt, GameEvent isSetting)
     {
-        this.onRsStart = reStart;
+        this.onReStart = reStart;
         this.onLobby = lobby;
 
         if (this.keypadOrTilt == null)
@@ -48,10 +48,10 @@ class UI_Setting : AUIBase
     /// </summary>
     private void ReStart()
     {
-        if (onRsStart != null)
+        if (onReStart != null)
         {
-            onRsStart();
-            onRsStart = null;
+            onReStart();
+            onReStart = null;
         }
     }
 
@@ -153,7 +153,7 @@ class UI_Setting : AUIBase
     {
         // Example: with keypad saved, the keypad button is hidden and its Enabled marker shown,
         // while the tilt button shows and its marker hides; tilt gives the reverse.
-        bool isKeypad = GameSave.Instance.KeypadOrTile;
+        bool isKeypad = GameSave.Instance.KeypadOrTilt;
         keypadBtn.gameObject.SetActive(!isKeypad);
         keypadEnabled.gameObject.SetActive(isKeypad);
         tiltBtn.gameObject.SetActive(isKeypad);
@@ -162,14 +162,14 @@ class UI_Setting : AUIBase
 
     private void Keypad()
     {
-        GameSave.Instance.KeypadOrTile = true;
+        GameSave.Instance.KeypadOrTilt = true;
         KeypadIsTilt();
         KeypadOrTilt();
     }
 
     private void Tilt()
     {
-        GameSave.Instance.KeypadOrTile = false;
+        GameSave.Instance.KeypadOrTilt = false;
         KeypadIsTilt();
         KeypadOrTilt();
     }
@@ -183,7 +183,7 @@ class UI_Setting : AUIBase
 
         // While paused, the sound stays as OnEnable set it; otherwise the saved music flag is
         // applied at once.
-        if (!TimeScale.Pasue)
+        if (!TimeScale.Pause)
         {
             GameManagers.Current.SoundManager.OpenSound(isMusic);
         }
@@ -200,7 +200,7 @@ class UI_Setting : AUIBase
     {
         // Unpauses time and reports before hiding; the hide triggers OnDisable, which restores
         // sound from the saved flag.
-        TimeScale.Pasue = false;
+        TimeScale.Pause = false;
         IsSetting();
         gameObject.SetActive(false);
     }

@@ -213,7 +213,7 @@ public class RaceTests
         game.Run("wait 0.1");
         Player.transform.position = new Vector3(0, 0.3f, 1076);
         string over = game.Run("wait 0.2\nshow");
-        Assert.True(Gm.IsOver && Gm.IsWIn());
+        Assert.True(Gm.IsOver && Gm.IsWin());
         Assert.DoesNotContain("[UI_Game]", over);
         int gold = Gm.GameGold;
         Assert.DoesNotContain("[UI_GameOver]", game.Run("wait 1.6\nshow"));

@@ -17,7 +17,7 @@ internal class State_GameInit : AState
 
     internal override void InitState()
     {
-        TimeScale.Pasue = false;
+        TimeScale.Pause = false;
 
         UIManager.Instance.GetUI("UI_Loading", true);
 

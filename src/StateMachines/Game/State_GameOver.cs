@@ -17,7 +17,7 @@ internal class State_GameOver : AState
     internal override void InitState()
     {
         stateMachine.gameOverTime = 0;
-        TimeScale.Pasue = true;
+        TimeScale.Pause = true;
         UI_GameOver instance = (UI_GameOver)UIManager.Instance.GetUI("UI_GameOver", true);
         instance.SetEvent(new GameEvent(stateMachine.GoLobby), new GameEvent(ReStart));
 
@@ -34,7 +34,7 @@ internal class State_GameOver : AState
 
     public override void ExitState()
     {
-        TimeScale.Pasue = false;
+        TimeScale.Pause = false;
         UIManager.Instance.CloseUI("UI_GameOver");
 
     }

@@ -138,14 +138,14 @@ public class AndroidSDK : MonoBehaviour
     }
     void Start()
     {
-        AndroidSDK.Instance.CAll_Login();
+        AndroidSDK.Instance.Call_Login();
     }
 
     void Update()
     {
         if (ClickBack())
         {
-            CAll_AppQuit();
+            Call_AppQuit();
         }
     }
 
@@ -222,7 +222,7 @@ public class AndroidSDK : MonoBehaviour
             Debug.LogError(ex);
         }
     }
-    private void CAll_Login()
+    private void Call_Login()
     {
         try
         {
@@ -238,7 +238,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 退出浮层
     /// </summary>
-    public void CAll_AppQuit()
+    public void Call_AppQuit()
     {
         try
         {
@@ -258,7 +258,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 初始化横幅广告
     /// </summary>
-    public void CAll_ShowBannerAd()
+    public void Call_ShowBannerAd()
     {
         try
         {
@@ -277,7 +277,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 销毁横幅广告
     /// </summary>
-    public void CAll_DestroyBannerAd()
+    public void Call_DestroyBannerAd()
     {
         try
         {
@@ -299,7 +299,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 展示插屏广告
     /// </summary>
-    public void CAll_ShowInterstitialAd(AndroidSDKGameEvent<bool> interstitialAdByCallBack)
+    public void Call_ShowInterstitialAd(AndroidSDKGameEvent<bool> interstitialAdByCallBack)
     {
         try
         {
@@ -324,7 +324,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 展示开屏广告
     /// </summary>
-    public void CAll_ShowOpenAd()
+    public void Call_ShowOpenAd()
     {
         try
         {
@@ -342,7 +342,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 展示原生广告
     /// </summary>
-    public void CAll_ShowNativeAd()
+    public void Call_ShowNativeAd()
     {
         try
         {
@@ -361,7 +361,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 销毁原生广告
     /// </summary>
-    public void CAll_DestroyNativeAd()
+    public void Call_DestroyNativeAd()
     {
         try
         {
@@ -382,7 +382,7 @@ public class AndroidSDK : MonoBehaviour
     /// <summary>
     /// 展示视频广告
     /// </summary>
-    public void CAll_ShowVideoAd(AndroidSDKGameEvent<bool> videoAdByCallBack)
+    public void Call_ShowVideoAd(AndroidSDKGameEvent<bool> videoAdByCallBack)
     {
         try
         {
@@ -525,7 +525,7 @@ public class AndroidSDK : MonoBehaviour
                 //评价展示不成功,则展示一次插屏广告
                 if (InterstitialIfShow())
                 {
-                    CAll_ShowInterstitialAd(null);
+                    Call_ShowInterstitialAd(null);
                 }
                 return;
             }
@@ -968,7 +968,7 @@ public class AndroidSDK : MonoBehaviour
                 if (bannertime >= bannernexttime)
                 {
                     bannertime = 0;
-                    CAll_ShowBannerAd();
+                    Call_ShowBannerAd();
                 }
             }
         }

@@ -56,7 +56,7 @@ public class ApplicationMain : MonoBehaviour
                 if (timePause.TotalSeconds > 10)
                 {
                     Debug.Log("Android_挂起插屏");
-                    AndroidSDK.Instance.CAll_ShowInterstitialAd(null);
+                    AndroidSDK.Instance.Call_ShowInterstitialAd(null);
                     dt = DateTime.Now;
                 }
             }

@@ -157,7 +157,7 @@ class UI_Game : AUIBase
             uiSetting.SetEvent(onReStart, onLobby, KeypadOrTilt, InitIsSetting);
             uiSetting.IsShowGameNode(true);
 
-            AndroidSDK.Instance.CAll_ShowInterstitialAd(null);
+            AndroidSDK.Instance.Call_ShowInterstitialAd(null);
         }
         else
         {

@@ -80,7 +80,7 @@ class UI_GameOver : AUIBase
 
     void GetCoins()
     {
-        AndroidSDK.Instance.CAll_ShowInterstitialAd(InterstitialAd_CallBack);
+        AndroidSDK.Instance.Call_ShowInterstitialAd(InterstitialAd_CallBack);
     }
 
     void VideoAd_CallBack(bool flag)
@@ -91,7 +91,7 @@ class UI_GameOver : AUIBase
         }
         else
         {
-            AndroidSDK.Instance.CAll_ShowInterstitialAd(InterstitialAd_CallBack);
+            AndroidSDK.Instance.Call_ShowInterstitialAd(InterstitialAd_CallBack);
         }
 
         AndroidSDK.Instance.isPause = true;

@@ -231,7 +231,7 @@ class UI_SelectCar : AUIBase
     {
         CloseTipsUI();
         // The ad callback adds the reward only when it reports success.
-        AndroidSDK.Instance.CAll_ShowInterstitialAd(InterstitialAd_CallBack);
+        AndroidSDK.Instance.Call_ShowInterstitialAd(InterstitialAd_CallBack);
     }
 
     // 观看视频后回調
@@ -243,7 +243,7 @@ class UI_SelectCar : AUIBase
         }
         else
         {
-            AndroidSDK.Instance.CAll_ShowInterstitialAd(InterstitialAd_CallBack);
+            AndroidSDK.Instance.Call_ShowInterstitialAd(InterstitialAd_CallBack);
         }
 
         AndroidSDK.Instance.isPause = true;

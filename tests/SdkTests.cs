@@ -33,13 +33,13 @@ public class SdkTests
         AndroidSDK sdk = AndroidSDK.Instance;
         Action all = () =>
         {
-            sdk.CAll_ShowBannerAd();
-            sdk.CAll_DestroyBannerAd();
-            sdk.CAll_ShowInterstitialAd(null);
-            sdk.CAll_ShowNativeAd();
-            sdk.CAll_DestroyNativeAd();
-            sdk.CAll_ShowVideoAd(null);
-            sdk.CAll_ShowOpenAd();
+            sdk.Call_ShowBannerAd();
+            sdk.Call_DestroyBannerAd();
+            sdk.Call_ShowInterstitialAd(null);
+            sdk.Call_ShowNativeAd();
+            sdk.Call_DestroyNativeAd();
+            sdk.Call_ShowVideoAd(null);
+            sdk.Call_ShowOpenAd();
         };
         Assert.Equal(Device + "ShowOpenAd()\n", During(game, all));
 

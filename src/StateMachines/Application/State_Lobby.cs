@@ -34,7 +34,7 @@ namespace StateMachines.Application
             // The callback is re-armed on every entry, since the panel clears it after one use.
             lobby.SetEvent(GoNext);
 
-            AndroidSDK.Instance.CAll_DestroyBannerAd();
+            AndroidSDK.Instance.Call_DestroyBannerAd();
         }
 
         private void GoNext()

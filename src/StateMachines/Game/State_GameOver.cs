@@ -23,7 +23,7 @@ internal class State_GameOver : AState
 
         AndroidSDK.TheGameSession++;
         AndroidSDK.Instance.Rate(new AndroidSDKGameEvent<bool>(RateCallBack_Android), false);
-        AndroidSDK.Instance.CAll_DestroyBannerAd();
+        AndroidSDK.Instance.Call_DestroyBannerAd();
     }
     private void ReStart()
     {

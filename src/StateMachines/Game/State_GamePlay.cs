@@ -30,7 +30,7 @@ internal class State_GamePlay : AState
         GameManagers.Current.PropManager.energyTime = 20f;
         stateMachine.gameTime = 75;
 
-        AndroidSDK.Instance.CAll_ShowBannerAd();
+        AndroidSDK.Instance.Call_ShowBannerAd();
     }
     private void ReStart()
     {

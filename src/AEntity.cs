@@ -23,7 +23,7 @@ public abstract class AEntity : MonoBehaviour
     public void DestroyEntity()
     {
         transform.parent = null;
-        entityManager.Destory(this);
+        entityManager.Destroy(this);
     }
 
     /// 初始化

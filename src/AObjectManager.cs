@@ -1,6 +1,6 @@
 /*
- * Pools objects of one kind: Creat hands out a returned object when there is one, else a new one
- * from CreatNew; DestoryObject takes an object back. Subclasses say how objects are made, handed
+ * Pools objects of one kind: Create hands out a returned object when there is one, else a new one
+ * from CreateNew; DestroyObject takes an object back. Subclasses say how objects are made, handed
  * out and put away.
  */
 using System.Collections.Generic;
@@ -13,22 +13,22 @@ public abstract class AObjectManager<T> : IObjectManager<T>
     {
     }
 
-    public T Creat()
+    public T Create()
     {
-        T obj = pool.Count > 0 ? pool.Pop() : CreatNew();
-        OnCreatObject(obj);
+        T obj = pool.Count > 0 ? pool.Pop() : CreateNew();
+        OnCreateObject(obj);
         return obj;
     }
 
-    public void DestoryObject(T obj)
+    public void DestroyObject(T obj)
     {
-        OnDestoryObject(obj);
+        OnDestroyObject(obj);
         pool.Push(obj);
     }
 
-    protected abstract T CreatNew();
+    protected abstract T CreateNew();
 
-    protected abstract void OnCreatObject(T obj);
+    protected abstract void OnCreateObject(T obj);
 
-    protected abstract void OnDestoryObject(T obj);
+    protected abstract void OnDestroyObject(T obj);
 }

@@ -101,7 +101,7 @@ public class CarManager : MonoBehaviour
     {
         //卸载上局所有数据
         Clear();
-        player = (Car)PlayerManager[carId].Creat(transform, playerConfig.pos, playerConfig.deg);
+        player = (Car)PlayerManager[carId].Create(transform, playerConfig.pos, playerConfig.deg);
         player.SetEvent(onCrash);
         player.controller = PlayerController.Current;
         this.player.carIndex = carId;
@@ -138,7 +138,7 @@ public class CarManager : MonoBehaviour
             float z = UnityEngine.Random.Range(position.z + zMin, position.z + zMax);
             if (IsCreateAiCar(AICar, x, z))
             {
-                ModelCar carClone = (ModelCar)AICarManager[index].Creat(transform, new Vector3(x, 0, z), new Vector3(0, 0, 0));
+                ModelCar carClone = (ModelCar)AICarManager[index].Create(transform, new Vector3(x, 0, z), new Vector3(0, 0, 0));
                 carClone.active = true;
                 aiCar.Add(carClone);
             }
@@ -197,12 +197,12 @@ public class CarManager : MonoBehaviour
         //清除上局所有车辆
         foreach (var m in this.PlayerManager)
         {
-            m.DestoryAll();
+            m.DestroyAll();
         }
 
         foreach (var m in this.AICarManager)
         {
-            m.DestoryAll();
+            m.DestroyAll();
         }
     }
 

@@ -15,19 +15,19 @@ public class EntityManager : IEntityManager<AEntity>
         objectManager = new GameObjectManager(template.gameObject);
     }
 
-    public AEntity Creat()
+    public AEntity Create()
     {
-        return Creat(null);
+        return Create(null);
     }
 
-    public AEntity Creat(Transform parent)
+    public AEntity Create(Transform parent)
     {
-        return HandOut(objectManager.Creat(parent));
+        return HandOut(objectManager.Create(parent));
     }
 
-    public AEntity Creat(Transform parent, Vector3 position, Vector3 angles)
+    public AEntity Create(Transform parent, Vector3 position, Vector3 angles)
     {
-        GameObject obj = objectManager.Creat(parent, position);
+        GameObject obj = objectManager.Create(parent, position);
         obj.transform.eulerAngles = angles;
         return HandOut(obj);
     }
@@ -41,22 +41,22 @@ public class EntityManager : IEntityManager<AEntity>
         return entity;
     }
 
-    public void Destory(AEntity entity)
+    public void Destroy(AEntity entity)
     {
         if (GameObjectManagers.Instance.inUse.Remove(entity.gameObject))
         {
             entity.OnDestroyed();
-            objectManager.DestoryObject(entity.gameObject);
+            objectManager.DestroyObject(entity.gameObject);
         }
     }
 
-    public void DestoryAll()
+    public void DestroyAll()
     {
         foreach (var pair in new List<KeyValuePair<GameObject, GameObjectManager>>(GameObjectManagers.Instance.inUse))
         {
             if (pair.Value == objectManager)
             {
-                Destory(pair.Key.GetComponent<AEntity>());
+                Destroy(pair.Key.GetComponent<AEntity>());
             }
         }
     }

@@ -14,9 +14,9 @@ class GameObjectManager : AObjectManager<GameObject>
         this.template = template;
     }
 
-    internal GameObject Creat(Transform parent)
+    internal GameObject Create(Transform parent)
     {
-        GameObject obj = Creat();
+        GameObject obj = Create();
         obj.transform.parent = parent;
         return obj;
     }
@@ -25,24 +25,24 @@ class GameObjectManager : AObjectManager<GameObject>
     /// The parent is set first and the position second; the position is in world space, so the
     /// result does not depend on the parent's transform.
     /// </summary>
-    internal GameObject Creat(Transform parent, Vector3 position)
+    internal GameObject Create(Transform parent, Vector3 position)
     {
-        GameObject obj = Creat(parent);
+        GameObject obj = Create(parent);
         obj.transform.position = position;
         return obj;
     }
 
-    protected override GameObject CreatNew()
+    protected override GameObject CreateNew()
     {
         return GameObject.Instantiate(template);
     }
 
-    protected override void OnCreatObject(GameObject obj)
+    protected override void OnCreateObject(GameObject obj)
     {
         obj.SetActive(true);
     }
 
-    protected override void OnDestoryObject(GameObject obj)
+    protected override void OnDestroyObject(GameObject obj)
     {
         obj.SetActive(false);
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 public interface IObjectManager<T>
 {
     void Init();
-    T Creat();
-    void DestoryObject(T obj);
+    T Create();
+    void DestroyObject(T obj);
 
 }

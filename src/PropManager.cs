@@ -92,7 +92,7 @@ public class PropManager : MonoBehaviour {
             float z = UnityEngine.Random.Range(position.z + 100, position.z + 250);
             if (IsCreateProp(PropList, x, z))
             {
-                oil = (Oil)OilManager.Creat(transform,new Vector3(x, 0, z), new Vector3(0, 0, 0));
+                oil = (Oil)OilManager.Create(transform,new Vector3(x, 0, z), new Vector3(0, 0, 0));
                 PropList.Add(oil);
             }
             else
@@ -131,7 +131,7 @@ public class PropManager : MonoBehaviour {
             float z = UnityEngine.Random.Range(position.z + 60, position.z + 150);
             if (IsCreateProp(PropList, x, z))
             {
-                energy = (Energy)EnergyManager.Creat(transform,new Vector3(x, 1,z), new Vector3(0, 0, 0));
+                energy = (Energy)EnergyManager.Create(transform,new Vector3(x, 1,z), new Vector3(0, 0, 0));
                 PropList.Add(energy);
             }
             else
@@ -178,7 +178,7 @@ public class PropManager : MonoBehaviour {
                 float z = UnityEngine.Random.Range(position.z + 35, position.z + 80);
                 if (IsCreateProp(PropList, x, z))
                 {
-                    Coins coin = (Coins)CoinsManager[index].Creat(transform, new Vector3(x, 1, z), new Vector3(0, 0, 0));
+                    Coins coin = (Coins)CoinsManager[index].Create(transform, new Vector3(x, 1, z), new Vector3(0, 0, 0));
                     coinsList.Add(coin);
                     PropList.Add(coin);
                 }
@@ -214,11 +214,11 @@ public class PropManager : MonoBehaviour {
         oil = null;
         energy = null;
         coinsList.Clear();
-        OilManager.DestoryAll();
-        EnergyManager.DestoryAll();
+        OilManager.DestroyAll();
+        EnergyManager.DestroyAll();
         foreach (var m in this.CoinsManager)
         {
-            m.DestoryAll();
+            m.DestroyAll();
         }
     }
 

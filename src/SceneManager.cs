@@ -67,18 +67,18 @@ internal class SceneManager : MonoBehaviour {
     ///     创建一个地图部件
     /// </summary>
     /// <param name="z">部件z轴点</param>
-    private void CreatPart(int z) {
+    private void CreatePart(int z) {
         if (!inUsePart.ContainsKey(z)) {
             AEntity part = null;
             if (z < 2) {
-                if (z == 0) part = assetManagers[0].Creat(transform, GetPartPosition(z), Vector3.zero);
-                else part = assetManagers[1].Creat(transform, GetPartPosition(z), Vector3.zero);
+                if (z == 0) part = assetManagers[0].Create(transform, GetPartPosition(z), Vector3.zero);
+                else part = assetManagers[1].Create(transform, GetPartPosition(z), Vector3.zero);
             }
             else if (z >= 0) {
-                part = assetManagers[z % assets.Length].Creat(transform, GetPartPosition(z), Vector3.zero);
+                part = assetManagers[z % assets.Length].Create(transform, GetPartPosition(z), Vector3.zero);
             }
             else {
-                part = assetManagers[Random.Range(2, assets.Length)].Creat(transform, GetPartPosition(z), Vector3.zero);
+                part = assetManagers[Random.Range(2, assets.Length)].Create(transform, GetPartPosition(z), Vector3.zero);
             }
 
             inUsePart.Add(z, (Ground) part);
@@ -90,7 +90,7 @@ internal class SceneManager : MonoBehaviour {
     /// </summary>
     /// <param name="z">部件的z轴点</param>
     private Ground GetPart(int z) {
-        if (!HavePart(z)) CreatPart(z);
+        if (!HavePart(z)) CreatePart(z);
 
         ShowEnd(inUsePart[z]);
 

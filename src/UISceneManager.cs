@@ -50,14 +50,14 @@ public class UISceneManager : MonoBehaviour
     public void CreateCar(int carId)
     {
         Clear();
-        currentCar = (ModelCar)CarManager[carId].Creat(transform, new Vector3(-400, 0.5f, 0), new Vector3(0, y, 0));
+        currentCar = (ModelCar)CarManager[carId].Create(transform, new Vector3(-400, 0.5f, 0), new Vector3(0, y, 0));
     }
     void Clear()
     {
         currentCar = null;
         foreach (var i in CarManager)
         {
-            i.DestoryAll();
+            i.DestroyAll();
         }
     }
     public void IsTableEffect(bool flag)

@@ -123,7 +123,7 @@ class UI_Game : AUIBase
     {
         KeypadOrTilt();
         UpdateGold(0);
-        UpdateOil(20);
+        UpdateOil(GameDefine.OilTime);
         isRecovery = true;
         RecoveryEffect(0);
 
@@ -208,14 +208,14 @@ class UI_Game : AUIBase
 
     public void UpdateBackTime(float bar)
     {
-        backTimeImage.fillAmount = bar / 75;
+        backTimeImage.fillAmount = bar / GameDefine.GameTime;
 
         RemindTime((int)bar);
     }
 
     public void UpdateOil(float bar)
     {
-        oilImage.fillAmount = bar / 20;
+        oilImage.fillAmount = bar / GameDefine.OilTime;
     }
 
     public void AddGold(string gold, Vector3 position)
@@ -238,7 +238,7 @@ class UI_Game : AUIBase
     void InitHp()
     {
         //初始化生命值
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameDefine.HpCount; i++)
         {
             GameObject obj = Instantiate(cloneHp, hp);
             obj.SetActive(true);
@@ -270,7 +270,7 @@ class UI_Game : AUIBase
 
     public void UpdateDistance(float f)
     {
-        distanceImage.value = f / 1100f;
+        distanceImage.value = f / GameDefine.Distance;
     }
 
     void RecoveryCar()

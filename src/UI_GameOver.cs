@@ -114,10 +114,10 @@ class UI_GameOver : AUIBase
             switch (GameSave.Instance.Difficulty)
             {
                 case GameDifficulty.Low:
-                    GameManagers.Current.GameGold = (int)(GameManagers.Current.GameGold * 1.5f);
+                    GameManagers.Current.GameGold = (int)(GameManagers.Current.GameGold * GameDefine.reward_Low);
                     break;
                 case GameDifficulty.High:
-                    GameManagers.Current.GameGold *= 2;
+                    GameManagers.Current.GameGold = (int)(GameManagers.Current.GameGold * GameDefine.reward_High);
                     break;
                 default:
                     break;

@@ -196,7 +196,7 @@ class UI_SelectCar : AUIBase
         }
         else
         {
-            carIndex = 6;
+            carIndex = GameDefine.CarCount - 1;
         }
         PlaySound(carIndex);
         ShowCarInfo();
@@ -207,7 +207,7 @@ class UI_SelectCar : AUIBase
     {
         CloseTipsUI();
         // Steps forward, wrapping from 6 to 0, so the seven cars form a loop.
-        if (carIndex + 1 < 7)
+        if (carIndex + 1 < GameDefine.CarCount)
         {
             carIndex += 1;
         }

@@ -88,8 +88,8 @@ class UI_SelectMap : AUIBase
     {
         // The labels read difficulty normal with a 1.5 times clear reward and difficulty hard with
         // 2 times; the floats print as "1.5" and "2".
-        dayText.text = "难度: 普通\n" + "通关奖励: " + 1.5f + "倍";
-        nightText.text = "难度: 困难\n" + "通关奖励: " + 2f + "倍";
+        dayText.text = "难度: 普通\n" + "通关奖励: " + GameDefine.reward_Low + "倍";
+        nightText.text = "难度: 困难\n" + "通关奖励: " + GameDefine.reward_High + "倍";
     }
 
     private void UpdateGold()

@@ -27,8 +27,8 @@ internal class State_GamePlay : AState
         GameManagers.Current.SetGameOverCallBack(GameOver);
         GameManagers.Current.SetEvent(new GameEvent<int>(ui.UpdateGold), new GameEvent(AddOilTime), new GameEvent<string, Vector3>(ui.AddGold), new GameEvent<float>(ui.UpdateOil));
         GameManagers.Current.SetLight(stateMachine.dayOrNight);
-        GameManagers.Current.PropManager.energyTime = 20f;
-        stateMachine.gameTime = 75;
+        GameManagers.Current.PropManager.energyTime = GameDefine.OilTime;
+        stateMachine.gameTime = GameDefine.GameTime;
 
         AndroidSDK.Instance.Call_ShowBannerAd();
     }
@@ -45,8 +45,8 @@ internal class State_GamePlay : AState
     void AddOilTime()
     {
         GameManagers.Current.PropManager.energyTime += 7;
-        if (GameManagers.Current.PropManager.energyTime > 20f)
-            GameManagers.Current.PropManager.energyTime = 20f;
+        if (GameManagers.Current.PropManager.energyTime > GameDefine.OilTime)
+            GameManagers.Current.PropManager.energyTime = GameDefine.OilTime;
     }
 
     public override void ExitState()

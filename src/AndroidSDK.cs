@@ -559,10 +559,8 @@ public class AndroidSDK : MonoBehaviour
     //时间差
     int TDOA(DateTime starttime, DateTime endtime, _time time)
     {
-        DateTime st = starttime;
-        DateTime et = endtime;
-        TimeSpan ts1 = new TimeSpan(st.Ticks);
-        TimeSpan ts2 = new TimeSpan(et.Ticks);
+        TimeSpan ts1 = new TimeSpan(starttime.Ticks);
+        TimeSpan ts2 = new TimeSpan(endtime.Ticks);
         TimeSpan ts3 = ts1.Subtract(ts2).Duration();
         switch (time)
         {
@@ -898,8 +896,7 @@ public class AndroidSDK : MonoBehaviour
         int f = timing % 60;
         string m = h >= 10 ? h.ToString() : "0" + h;
         string s = f >= 10 ? f.ToString() : "0" + f;
-        string str = m + ":" + s;
-        return str;
+        return m + ":" + s;
     }
     /// <summary>
     /// 判断时段是否有效

@@ -242,10 +242,8 @@ public class CarManager : MonoBehaviour
 
     public void UpdateAttributeLv(Dictionary<AttributeType, int> dictionary, AttributeType type, int carId)
     {
-        Dictionary<AttributeType, int> dic = dictionary;
-        dic[type] += 1;
-        dictionary = dic;
-        SaveAttributeLv(dic, carId);
+        dictionary[type] += 1;
+        SaveAttributeLv(dictionary, carId);
     }
 
     private void SaveAttributeLv(Dictionary<AttributeType, int> dic, int carId) {

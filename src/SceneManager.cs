@@ -136,8 +136,7 @@ internal class SceneManager : MonoBehaviour {
     /// <param name="point">坐标</param>
     /// <param name="cellSize">Z轴大小</param>
     private int GetPosInTile(float point, float cellSize) {
-        var pointCell = Mathf.RoundToInt(point / cellSize);
-        return pointCell;
+        return Mathf.RoundToInt(point / cellSize);
     }
 
     /// <summary>

@@ -107,7 +107,7 @@ class UI_Game : AUIBase
 
         recoveryBtn = transform.Find("Root/RecoveryBtn").GetComponent<Button>();
         recoveryImage = transform.Find("Root/RecoveryBtn/Image").GetComponent<Image>();
-        recoveryBtn.GetComponent<Button>().onClick.AddListener(RecoveryCar);
+        recoveryBtn.onClick.AddListener(RecoveryCar);
 
         carText = transform.Find("Root/CarText").GetComponent<Text>();
 

@@ -157,8 +157,7 @@ public class ZYTools : MonoBehaviour
 			return string.Empty;
 		}
 		AndroidJavaClass zySDKUtils = new AndroidJavaClass("com.zongyi.zysdk.unity.ZYSDKU3D");
-		string res = zySDKUtils.CallStatic<string>("GetParamOf", key);
-		return res;
+		return zySDKUtils.CallStatic<string>("GetParamOf", key);
 
 	}
 
@@ -169,8 +168,7 @@ public class ZYTools : MonoBehaviour
 			return false;
 		}
 		AndroidJavaClass zySDKUtils = new AndroidJavaClass("com.zongyi.zysdk.unity.ZYSDKU3D");
-		bool res = zySDKUtils.CallStatic<bool>("IsCanRate");
-		return res;
+		return zySDKUtils.CallStatic<bool>("IsCanRate");
 
 	}
 

@@ -1,4 +1,4 @@
-// Ads, SDK and app life (issue 5): the device requests, online parameters, coins for an ad, banner
+// Ads, SDK and app life: the device requests, online parameters, coins for an ad, banner
 // retry, pause interstitial, rate rule, quit and save reset, the SDK example scene, and the rules
 // they rest on. The device answers only through `send` and `param`, as in the start.
 using System;
